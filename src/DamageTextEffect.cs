@@ -1,0 +1,49 @@
+using System;
+using TMPro;
+using UnityEngine;
+
+public class DamageTextEffect : MonoBehaviour
+{
+    [SerializeField]
+    private TextMeshPro _textMeshPro;
+
+    private Transform _cameraTransform;
+
+    /// <summary>
+    /// SetText must run before the first Update, because it sets the camera transform that Update
+    /// faces.
+    /// </summary>
+    public void SetText(float damage, Color color)
+    {
+        _textMeshPro.text = damage.ToString("0");
+        _textMeshPro.color = color;
+
+        _cameraTransform = Camera.main.transform;
+        // sqrMagnitude under 7 means closer than about 2.65 units to the main camera. Text that
+        // close is shrunk to 60%.
+        if ((_cameraTransform.position - transform.position).sqrMagnitude < 7)
+        {
+            transform.localScale *= 0.6f;
+        }
+        
+        var scaleTextDamage = UnityEngine.Random.Range(0.5f, 1);
+        var positionTextDamage = UnityEngine.Random.Range(-0.5f, 0.5f);
+
+        // Text floats up by 0.5 to 1 unit and sideways by up to 0.5 on x over one second, then
+        // despawns.
+        var newTargetPosition = new Vector3(transform.position.x + positionTextDamage,
+            transform.position.y + scaleTextDamage, transform.position.z);
+        
+        LeanTween.move(gameObject, newTargetPosition,1)
+            .setEase(LeanTweenType.easeOutQuad)
+            .setOnComplete(() =>
+        {
+            PrefabPoolingSystem.Despawn(gameObject);
+        });
+    }
+
+    private void Update()
+    {
+        transform.LookAt(_cameraTransform);
+    }
+}

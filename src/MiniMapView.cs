@@ -1,0 +1,37 @@
+using System.Linq;
+using Player;
+using UnityEngine;
+
+/// <summary>
+/// Top-down minimap camera that follows the player's x and z and keeps its own height.
+/// </summary>
+public class MiniMapView : MonoBehaviour
+{
+    private Camera _camera;
+    private Transform _target;
+    private GameObject _playerPrefab;
+
+    private void Start()
+    {
+        _camera = GetComponent<Camera>();
+        _camera.enabled = true;
+
+        _target = GameObject.FindGameObjectWithTag("Player").transform;
+        var playerTags = FindObjectsOfType<PlayerObjectTag>();
+        
+        // A PlayerObjectTag marked PlayerPrefab must be in the scene, otherwise FirstOrDefault
+        // returns null and .gameObject throws.
+        _playerPrefab = playerTags.FirstOrDefault(x => x.PlayerTag == PlayerTag.PlayerPrefab).gameObject;
+
+        // Pitch 90 points the camera straight down.
+        Vector3 playerRotation = new Vector3( 90f,180 + Mathf.Abs(_playerPrefab.transform.rotation.y),0f );
+        transform.rotation = Quaternion.Euler(playerRotation);
+        
+    }
+
+    private void Update()
+    {
+        var playerPosition = new Vector3(_target.position.x, transform.position.y, _target.position.z);
+        transform.position = playerPosition;
+    }
+}

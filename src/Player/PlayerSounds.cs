@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace Player
+{
+    public class PlayerSounds : MonoBehaviour
+    {
+        private float _stepTimer;
+        private bool _canStep;
+        
+        public void LeftStep()
+        {
+            if(!_canStep)
+                return;
+            float prichka = Random.Range(0.9f, 1.15f);
+            SoundManager.Instance.PlaySound("LeftStep", prichka);
+            _stepTimer = 0f;
+        }
+        
+        public void RightStep()
+        {
+            if(!_canStep)
+                return;
+            float prichka = Random.Range(0.9f, 1.15f);
+            SoundManager.Instance.PlaySound("RightStep", prichka);
+            _stepTimer = 0f;
+        }
+
+        private void Update()
+        {
+            _stepTimer += Time.deltaTime;
+            _canStep = _stepTimer > 0.2f;
+        }
+    }
+}

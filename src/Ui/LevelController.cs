@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Ui
+{
+    public class LevelController : SingletonAsComponent<LevelController>
+    {
+        public static LevelController Instance
+        {
+            get { return (LevelController) _instance; }
+            set { _instance = value; }
+        }
+
+        private LevelsDatabase _levelsDatabase;
+
+        private List<LevelState> _levelsStates = new List<LevelState>();
+
+        public List<LevelState> LevelsStates
+        {
+            get => _levelsStates;
+            set => _levelsStates = value;
+        }
+
+        public void Init(LevelsDatabase levelsDatabase)
+        {
+            _levelsDatabase = levelsDatabase;
+            var levelCount = _levelsDatabase.GetAll().Count;
+            for (int i = 0; i < levelCount; i++)
+            {
+                var numberLevel = i + 1;
+                var levelState = new LevelState();
+                levelState.NumLevel = numberLevel;
+                if (i == 0 || i == 10)
+                {
+                    if (!PlayerPrefs.HasKey("LevelState_" + levelState.NumLevel))
+                    {
+                        levelState.State = 1;
+                    }
+                    else
+                    {
+                        levelState.State = PlayerPrefs.GetInt("LevelState_" + levelState.NumLevel, 2);
+                    }
+                }
+                else
+                {
+                    levelState.State = PlayerPrefs.GetInt("LevelState_" + levelState.NumLevel, 2);
+                }
+
+                _levelsStates.Add(levelState);
+            }
+        }
+
+        public void SetCurrentLevelDone(int stars = 1)
+        {
+            var numCurrentLevel = Global.CurrentLevel;
+            var currentLevel = _levelsStates.FirstOrDefault(s => s.NumLevel == numCurrentLevel);
+            if (stars == 2)
+            {
+                currentLevel.State = 20;
+            }
+            else if (stars == 3)
+            {
+                currentLevel.State = 30;
+            }
+            else
+            {
+                currentLevel.State = 0;
+            }
+
+            var numNextLevel = numCurrentLevel + 1;
+            if (numNextLevel <= _levelsStates.Count)
+            {
+                var nextLevel = _levelsStates.FirstOrDefault(s => s.NumLevel == numNextLevel);
+                if (nextLevel.State == 2)
+                {
+                    nextLevel.State = 1;
+                }
+            }
+        }
+
+        public int GetOpenedLevel()
+        {
+            return LevelsStates.FirstOrDefault(n => n.State == 1).NumLevel;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Ui
+{
+    public class LevelState
+    {
+        public int NumLevel;
+
+        public int State
+        {
+            get { return PlayerPrefs.GetInt("LevelState_" + NumLevel, 2); }
+            set { PlayerPrefs.SetInt("LevelState_" + NumLevel, value); }
+        }
+    }
+}

@@ -107,7 +107,7 @@ namespace Ui
         /// </summary>
         public void SetBuyButtonView()
         {
-            var state = WeaponController.Instance.GetWeaponState(WeaponName).State;
+            var state = (WSate) WeaponController.Instance.GetWeaponState(WeaponName).State;
             if (state == WSate.Used)
             {
                 _useTakeText.text = "USED";
@@ -154,7 +154,7 @@ namespace Ui
         {
             Debug.Log("OnBuy");
             var weaponState = WeaponController.Instance.GetWeaponState(WeaponName);
-            if (weaponState.State == WSate.Blocked)
+            if ((WSate) weaponState.State == WSate.Blocked)
             {
                 if (Price <= Global.GoldAmount)
                 {
@@ -173,7 +173,7 @@ namespace Ui
                 }
                 
             }
-            else if(weaponState.State == WSate.Take)
+            else if((WSate) weaponState.State == WSate.Take)
             {
                 SoundManager.Instance.PlaySound("Button");    
                 WeaponController.Instance.SetWeaponState(WeaponName, WSate.Used);

@@ -1,0 +1,6 @@
+public enum ItemType
+{
+    Gold,
+    AidKit,
+    Power
+}

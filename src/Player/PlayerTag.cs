@@ -1,0 +1,9 @@
+namespace Player
+{
+    public enum PlayerTag
+    {
+        PlayerPrefab,
+        TPSCamera,
+        FPSPlayer
+    }
+}

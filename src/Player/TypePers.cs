@@ -1,0 +1,8 @@
+namespace Player
+{
+    public enum TypePers
+    {
+        FPS,
+        TPS
+    }
+}

@@ -35,7 +35,7 @@ public class PlayerHealthController : SingletonAsComponent<PlayerHealthControlle
     public int AidKitAmount
     {
         // The getter reloads from Global every time, so the saved count is what counts. The setter
-        // only caches the value and redraws the button.
+        // saves the value and redraws the button.
         get {
             _aidKitAmount = Global.AidKitAmount;
             return _aidKitAmount;
@@ -43,6 +43,7 @@ public class PlayerHealthController : SingletonAsComponent<PlayerHealthControlle
         set
         {
             _aidKitAmount = value;
+            Global.AidKitAmount = value;
             _aidKitButton.SetConsumableButton(_aidKitAmount);
         }
     }

@@ -34,6 +34,7 @@ public class PlayerPowerController : SingletonAsComponent<PlayerPowerController>
         set
         {
             _powerAmount = value;
+            Global.PowerAmount = value;
             _powerButton.SetConsumableButton(_powerAmount);
         }
     }

@@ -25,6 +25,7 @@ namespace Ui
         public void Init(LevelsDatabase levelsDatabase)
         {
             _levelsDatabase = levelsDatabase;
+            _levelsStates.Clear();
             var levelCount = _levelsDatabase.GetAll().Count;
             for (int i = 0; i < levelCount; i++)
             {

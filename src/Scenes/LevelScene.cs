@@ -37,7 +37,7 @@ namespace Scenes
             Add<SphereCollider>(bullet, "isTrigger", true, "radius", 0.15f);
             Add<BulletView>(bullet, "_speed", 15f, "_rigidbody", Add<Rigidbody>(bullet, "useGravity", false));
             bullet.AddComponent<ResetPooledRigidbodyComponent>();
-            var dropOf = new[] {gold, aidKit, power, gold};
+            var dropOf = new[] {gold, power, aidKit, gold};
             var enemies = Enum.GetValues(typeof(TypeEnemy)).Cast<TypeEnemy>()
                 .Select(type => Monster(type, prefabs.transform, dropOf[(int) type], bullet)).ToArray();
             var damageText = Node("DamageText", prefabs.transform);
@@ -72,10 +72,11 @@ namespace Scenes
                 new[] {Trigger("Trigger1", activation.transform, 5), Trigger("Trigger2", activation.transform, 10)});
 
             var playerSpawn = Node("SpownPlayerManager");
-            Add<SpownPlayerManager>(playerSpawn, "_spownPoints", new[] {Node("PlayerPoint1", playerSpawn.transform),
+            Add<SpownPlayerManager>(playerSpawn, "_spownPoints", new[] {Node("PlayerPoint1", playerSpawn.transform, 0, 0, -2),
                 Node("PlayerPoint2", playerSpawn.transform, 0, 0, -8)});
 
             var evacuation = Node("EvacuationManager");
+            evacuation.AddComponent<EvacuationManager>();
             Evacuation("Evacuation1", evacuation.transform, 8, 0);
             Evacuation("Evacuation2", evacuation.transform, -8, -4);
 
@@ -158,7 +159,7 @@ namespace Scenes
                 "_popupMonstersAmount", monsters, "_monstersAmount", Label("Count", monsters.transform),
                 "_bossTimer", bossTimer, "_bossTimerText", Label("Text", bossTimer.transform),
                 "aimImage", Image("Aim", hud, "Aim"),
-                "indicators", new[] {Image("Hit Front", indicators, "Hit Front"), Image("Hit Left", indicators, "Hit Left"),
+                "indicators", new[] {Image("Hit Back", indicators, "Hit Back"), Image("Hit Left", indicators, "Hit Left"),
                     Image("Hit Right", indicators, "Hit Right"), Image("Low Health", indicators, "Low Health")},
                 "_settingsButton", settingsButton, "_settingsWindow", settingsWindow.gameObject,
                 "_endLevelWindow", endLevel, "_spriteAtlas", Atlas("StarOn", "StarOff"));

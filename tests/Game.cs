@@ -16,10 +16,14 @@ internal sealed class Game
     private readonly StringWriter _output = new StringWriter();
     private readonly ConsoleDevice _device;
 
-    public Game(bool newSave = true)
+    /// <summary>
+    /// A new save holds only the given values; otherwise the save of the last run is kept.
+    /// </summary>
+    public Game(bool newSave = true, params (string key, int value)[] save)
     {
         Engine.Reset();
         if (newSave) PlayerPrefs.DeleteAll();
+        foreach (var (key, value) in save) PlayerPrefs.SetInt(key, value);
         GameScenes.Register();
         SceneManager.LoadScene(0);
         _device = new ConsoleDevice(_output);

@@ -113,11 +113,7 @@ public class LevelTests
     [Fact]
     public void TheShooterFiresBulletsAndTheFlyerFliesDownAtThePlayer()
     {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetInt("LevelState_1", 30);
-        PlayerPrefs.SetInt("LevelState_2", 1);
-        var game = new Game(newSave: false);
+        var game = new Game(true, ("LevelState_1", 30), ("LevelState_2", 1));
         game.EnterLevel();
         Assert.Equal("Level2", GameManager.Instance.Level.NameLevel);
         game.Do("walk Trigger1", "look Evacuation1");

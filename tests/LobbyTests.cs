@@ -97,11 +97,7 @@ public class LobbyTests
     [Fact]
     public void LevelListShowsStatesSelectsSnapsAndPlays()
     {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetInt("LevelState_1", 20);
-        PlayerPrefs.SetInt("LevelState_2", 1);
-        var game = new Game(newSave: false);
+        var game = new Game(true, ("LevelState_1", 20), ("LevelState_2", 1));
 
         var screen = game.Do("click BottomPanel/Play", "wait 1", "show");
         Assert.Equal(new[] {"COMPLETE", "OPENED", "LOCKED"}, Object.FindObjectsOfType<LevelInfoView>()

@@ -59,7 +59,6 @@ namespace UnityEngine
             return current + toTarget / distance * maxDistanceDelta;
         }
 
-        public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
     }
 
     public struct Vector2
@@ -202,18 +201,11 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
         public static int RoundToInt(float f) => (int) Math.Round(f, MidpointRounding.ToEven);
-
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
     }
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            _random = new System.Random(seed);
-        }
+        private static readonly System.Random _random = new System.Random();
 
         /// <summary>
         /// The max is excluded; equal bounds give min.

@@ -44,11 +44,6 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         /// <summary>
         /// Takes effect at the end of the frame.
         /// </summary>

@@ -13,7 +13,7 @@ namespace Scenes
             SceneManager.Register(0, LobbyScene.Build);
             foreach (var location in GameData.Levels.GetAll().Select(l => l.Location).Distinct())
             {
-                SceneManager.Register(location, () => LevelScene.Build(location));
+                SceneManager.Register(location, LevelScene.Build);
             }
         }
     }

@@ -17,8 +17,8 @@ using static Scenes.SceneKit;
 namespace Scenes
 {
     /// <summary>
-    /// The objects that a level scene (one per Location) held in Unity, wired as its inspector wired
-    /// them. Spawn points, triggers and evacuation points carry the names that the data use.
+    /// The objects that a level scene held in Unity, wired as its inspector wired them. Every Location
+    /// gets this layout; spawn points, triggers and evacuation points carry the names that the data use.
     /// </summary>
     public static class LevelScene
     {
@@ -26,7 +26,7 @@ namespace Scenes
         private const int EnemyLayer = 9;
         private const int EnvironmentLayer = 10;
 
-        public static void Build(int location)
+        public static void Build()
         {
             var prefabs = Node("Prefabs");
             prefabs.SetActive(false);
@@ -235,7 +235,7 @@ namespace Scenes
             var parameters = Add<EnemyParameters>(enemy, "_enemyDatabase", GameData.Enemies, "_typeEnemy", type);
             Add<EnemyHealth>(enemy, "_itemPrefab", drop, "_enemyParameters", parameters, "meshRenderer", body);
             var flying = type == TypeEnemy.Flyer;
-            Add<EnemyAttack>(enemy, "_radiusAttack", flying ? 1.5f : type == TypeEnemy.Boss ? 2f : 1.5f,
+            Add<EnemyAttack>(enemy, "_radiusAttack", type == TypeEnemy.Boss ? 2f : 1.5f,
                 "_layerMaskPlayer", (LayerMask) (1 << PlayerLayer),
                 "_layerMaskEnvironment", (LayerMask) (1 << PlayerLayer | 1 << EnvironmentLayer),
                 "_isShooter", type == TypeEnemy.Shooter, "_isFlying", flying, "_radiusShoot", 10f, "_bullet", bullet,

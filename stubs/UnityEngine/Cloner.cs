@@ -29,10 +29,10 @@ namespace UnityEngine
                     if (pair.Key is Component from) CopyFields(from, pair.Value, map);
                 }
 
-                if (place is var (position, rotation))
+                if (place.HasValue)
                 {
-                    clone.transform.position = position;
-                    clone.transform.rotation = rotation;
+                    clone.transform.position = place.Value.position;
+                    clone.transform.rotation = place.Value.rotation;
                 }
             }
             finally

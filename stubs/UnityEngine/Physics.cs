@@ -10,14 +10,8 @@ namespace UnityEngine
 {
     public abstract class Collider : Component
     {
-        [SerializeField] private bool m_Enabled = true;
+        [field: SerializeField] public bool enabled { get; set; } = true;
         public bool isTrigger;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
 
         internal abstract Vector3 HalfSize { get; }
 

@@ -33,14 +33,8 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
+        [field: SerializeField] public bool enabled { get; set; } = true;
         public Material sharedMaterial;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
     }
 
     public class SpriteRenderer : Renderer

@@ -6,42 +6,27 @@ namespace UnityEngine
 {
     public class Transform : Component
     {
-        [SerializeField] private Vector3 m_LocalPosition;
-        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
-        [SerializeField] private Vector3 m_LocalScale = Vector3.one;
         private Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Vector3 localPosition
-        {
-            get => m_LocalPosition;
-            set => m_LocalPosition = value;
-        }
+        [field: SerializeField] public Vector3 localPosition { get; set; }
 
-        public Quaternion localRotation
-        {
-            get => m_LocalRotation;
-            set => m_LocalRotation = value;
-        }
+        [field: SerializeField] public Quaternion localRotation { get; set; } = Quaternion.identity;
 
-        public Vector3 localScale
-        {
-            get => m_LocalScale;
-            set => m_LocalScale = value;
-        }
+        [field: SerializeField] public Vector3 localScale { get; set; } = Vector3.one;
 
-        internal Vector3 lossyScale => _parent == null ? m_LocalScale : Vector3.Scale(_parent.lossyScale, m_LocalScale);
+        internal Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
         public Vector3 position
         {
-            get => _parent == null ? m_LocalPosition : _parent.TransformPoint(m_LocalPosition);
-            set => m_LocalPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
+            set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
-            get => _parent == null ? m_LocalRotation : _parent.rotation * m_LocalRotation;
-            set => m_LocalRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+            get => _parent == null ? localRotation : _parent.rotation * localRotation;
+            set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
         public Vector3 forward => rotation * Vector3.forward;
@@ -100,19 +85,8 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        [SerializeField] private Vector2 m_AnchoredPosition;
-        [SerializeField] private Vector2 m_SizeDelta = new Vector2(100, 100);
+        [field: SerializeField] public Vector2 anchoredPosition { get; set; }
 
-        public Vector2 anchoredPosition
-        {
-            get => m_AnchoredPosition;
-            set => m_AnchoredPosition = value;
-        }
-
-        public Vector2 sizeDelta
-        {
-            get => m_SizeDelta;
-            set => m_SizeDelta = value;
-        }
+        [field: SerializeField] public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
     }
 }

@@ -7,13 +7,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        [SerializeField] private Color m_Color = Color.white;
-
-        public Color color
-        {
-            get => m_Color;
-            set => m_Color = value;
-        }
+        [field: SerializeField] public Color color { get; set; } = Color.white;
 
         public RectTransform rectTransform => transform as RectTransform;
 

@@ -72,8 +72,10 @@ namespace Scenes
                 new[] {Trigger("Trigger1", activation.transform, 5), Trigger("Trigger2", activation.transform, 10)});
 
             var playerSpawn = Node("SpownPlayerManager");
+            var turnedPoint = Node("PlayerPoint2", playerSpawn.transform, 0, 0, -8);
+            turnedPoint.transform.rotation = Quaternion.Euler(0, 90, 0);
             Add<SpownPlayerManager>(playerSpawn, "_spownPoints", new[] {Node("PlayerPoint1", playerSpawn.transform, 0, 0, -2),
-                Node("PlayerPoint2", playerSpawn.transform, 0, 0, -8)});
+                turnedPoint});
 
             var evacuation = Node("EvacuationManager");
             evacuation.AddComponent<EvacuationManager>();

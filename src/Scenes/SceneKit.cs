@@ -107,9 +107,17 @@ namespace Scenes
             var sound = Button("Sound", window.transform, "Toggle On");
             var music = Button("Music", window.transform, "Toggle On");
             var cameraPanel = Element("CameraPanel", window.transform);
-            cameraPanel.SetActive(false);
-            var firstPerson = Element("FirstPerson", cameraPanel.transform).AddComponent<Toggle>();
-            var thirdPerson = Element("ThirdPerson", cameraPanel.transform).AddComponent<Toggle>();
+            var cameraGroup = cameraPanel.AddComponent<ToggleGroup>();
+            Toggle CameraToggle(string name, string sprite)
+            {
+                var toggle = Image(name, cameraPanel.transform, sprite).gameObject.AddComponent<Toggle>();
+                toggle.graphic = Image("Check", toggle.transform, "Check");
+                toggle.group = cameraGroup;
+                return toggle;
+            }
+
+            var firstPerson = CameraToggle("FirstPerson", "First Person");
+            var thirdPerson = CameraToggle("ThirdPerson", "Third Person");
             var slider = Add<Slider>(Element("Sensitivity", window.transform), "minValue", 0.5f, "maxValue", 10f);
             var field = Element("SensitivityField", window.transform).AddComponent<InputField>();
             field.textComponent = Text("Text", field.transform);

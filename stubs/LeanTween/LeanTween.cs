@@ -97,6 +97,14 @@ public static class LeanTween
         return Add(rectTransform, time, t => graphic.color = Color.Lerp(from, to, t));
     }
 
+    /// <summary>
+    /// Stops every tween of the object and of its components, where they are; no completion runs.
+    /// </summary>
+    public static void cancel(GameObject gameObject)
+    {
+        _tweens.RemoveAll(t => t.target == gameObject || t.target is Component c && c.gameObject == gameObject);
+    }
+
     internal static void Update(float deltaTime)
     {
         foreach (var tween in _tweens.ToList())

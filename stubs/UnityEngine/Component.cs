@@ -76,6 +76,14 @@ namespace UnityEngine
             Engine.Schedule(this, methodName, time);
         }
 
+        /// <summary>
+        /// Drops the calls of that method that Invoke scheduled on this component.
+        /// </summary>
+        public void CancelInvoke(string methodName)
+        {
+            Engine.Unschedule(this, methodName);
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var coroutine = new Coroutine(this, routine);

@@ -207,6 +207,11 @@ namespace UnityEngine
             _invokes.Add((target, method, ScaledTime + delay));
         }
 
+        internal static void Unschedule(MonoBehaviour target, string method)
+        {
+            _invokes.RemoveAll(i => i.target == target && i.method == method);
+        }
+
         internal static void Step(Coroutine coroutine)
         {
             bool more;

@@ -108,6 +108,21 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
+        /// <summary>
+        /// The angles that Euler turns back into this rotation, each from 0 to 360.
+        /// </summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                var pitch = Math.Asin(Mathf.Clamp(2 * (w * x - y * z), -1, 1));
+                var yaw = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
+                var roll = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+                float Degrees(double radians) => (float) ((radians * 180 / Math.PI + 360) % 360);
+                return new Vector3(Degrees(pitch), Degrees(yaw), Degrees(roll));
+            }
+        }
+
         public static Quaternion Euler(float x, float y, float z)
         {
             return Axis(0, 1, 0, y) * Axis(1, 0, 0, x) * Axis(0, 0, 1, z);

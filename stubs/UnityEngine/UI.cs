@@ -2,6 +2,7 @@
 // the console device fires (a button's click only when it is active, enabled and interactable).
 using System.Linq;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -47,9 +48,51 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    /// <summary>
+    /// A click turns it over, but one of a group stays on. Turning it on turns the others of its
+    /// group off first; each change fires onValueChanged. Its graphic (the check mark) shows while
+    /// it is on.
+    /// </summary>
+    public class Toggle : Selectable, IPointerClickHandler
     {
-        public bool isOn;
+        public Graphic graphic;
+        public ToggleGroup group;
+        [SerializeField] private bool m_IsOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (graphic) graphic.enabled = value;
+                if (value == m_IsOn) return;
+                m_IsOn = value;
+                if (value && group)
+                {
+                    foreach (var other in group.GetComponentsInChildren<Toggle>(true).Where(t => t != this && t.group == group))
+                        other.isOn = false;
+                }
+
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (interactable && !(isOn && group)) isOn = !isOn;
+        }
+
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+    }
+
+    /// <summary>
+    /// Holds the toggles under it that name it as their group.
+    /// </summary>
+    public class ToggleGroup : MonoBehaviour
+    {
     }
 
     public class Slider : Selectable

@@ -56,6 +56,7 @@ public class BulletView : MonoBehaviour, IPoolableComponent
 
     public void Despawned()
     {
+        CancelInvoke(nameof(ObjectOff));
         _rigidbody.velocity = Vector3.zero;
     }
 }

@@ -8,6 +8,12 @@ public class DamageTextEffect : MonoBehaviour
     private TextMeshPro _textMeshPro;
 
     private Transform _cameraTransform;
+    private Vector3 _startScale;
+
+    private void Awake()
+    {
+        _startScale = transform.localScale;
+    }
 
     /// <summary>
     /// SetText must run before the first Update, because it sets the camera transform that Update
@@ -19,6 +25,8 @@ public class DamageTextEffect : MonoBehaviour
         _textMeshPro.color = color;
 
         _cameraTransform = Camera.main.transform;
+        // A pooled text is used again, so each use starts from the prefab's scale.
+        transform.localScale = _startScale;
         // sqrMagnitude under 7 means closer than about 2.65 units to the main camera. Text that
         // close is shrunk to 60%.
         if ((_cameraTransform.position - transform.position).sqrMagnitude < 7)

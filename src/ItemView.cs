@@ -74,6 +74,8 @@ public class ItemView : MonoBehaviour, IPoolableComponent
 
     public void Despawned()
     {
+        CancelInvoke(nameof(Deactivate));
+        LeanTween.cancel(gameObject);
         _goldMin = 0;
         _goldMax = 0;
         _goldDelay = 0;

@@ -24,7 +24,7 @@ public class MiniMapView : MonoBehaviour
         _playerPrefab = playerTags.FirstOrDefault(x => x.PlayerTag == PlayerTag.PlayerPrefab).gameObject;
 
         // Pitch 90 points the camera straight down.
-        Vector3 playerRotation = new Vector3( 90f,180 + Mathf.Abs(_playerPrefab.transform.rotation.y),0f );
+        Vector3 playerRotation = new Vector3( 90f,180 + Mathf.Abs(_playerPrefab.transform.eulerAngles.y),0f );
         transform.rotation = Quaternion.Euler(playerRotation);
         
     }

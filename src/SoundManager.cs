@@ -164,15 +164,25 @@ public class SoundManager : SingletonAsComponent<SoundManager>
 
     public void ChangeMusic(string nameNewClip)
     {
-        // Fades the current music source if there is one, otherwise takes the first idle source.
+        // Fades the current music source if there is one, otherwise takes the first idle source,
+        // or a new one when none is idle.
         AudioSource audioSource = _audioSources.FirstOrDefault(a => a.loop && a.isPlaying) ;
 
         if (!audioSource)
         {
             audioSource = _audioSources.FirstOrDefault(a => !a.isPlaying);
+            if (!audioSource)
+            {
+                audioSource = gameObject.AddComponent<AudioSource>();
+                _audioSources.Add(audioSource);
+            }
         }
         
         var newAudioClip = _soundBase[nameNewClip];
+        if (_swichMusic != null)
+        {
+            StopCoroutine(_swichMusic);
+        }
         _swichMusic = StartCoroutine(SwichMusic(newAudioClip, audioSource));
     }
 
@@ -192,6 +202,8 @@ public class SoundManager : SingletonAsComponent<SoundManager>
         audioSource.clip = newClip;
         audioSource.loop = true;
         audioSource.Play();
+        // As in PlaySound, music switched off starts paused, so UnPause can resume it later.
+        if (PlayerPrefs.GetInt("MusicState", 1) != 1) audioSource.Pause();
         
         while (volume < 0.9f)
         {

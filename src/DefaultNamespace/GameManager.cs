@@ -126,6 +126,7 @@ namespace DefaultNamespace
         {
             _fpsPersGo.SetActive(true);
             _fpsCamController = _fpsPersGo.GetComponent<FirstPersonController>();
+            _tpsCamController = _tpsCameraGo.GetComponent<FreeLookCam>();
             _tpsCameraGo.SetActive(false);
             _tpsPersGo.SetActive(false);
             SetCameraSens();

@@ -73,15 +73,16 @@ namespace Enemy
 
         private void Start()
         {
+            if (!_enemyParameters)
+                _enemyParameters = GetComponent<EnemyParameters>();
+
             _rigidbody = _enemyParameters.Rigidbody;
 
             // Stats load here only for _testPers. Pooled enemies load them in Spawned.
             if (!_testPers)
                 return;
 
-            if (!_enemyParameters)
-                _enemyParameters = GetComponent<EnemyParameters>();
-
+            _animator = GetComponent<Animator>();
             _health = _enemyParameters.Health;
             _curentHealth = _health;
             _chanceDropItem = _enemyParameters.ChanceDropItem;
@@ -104,9 +105,8 @@ namespace Enemy
                 int rand = Random.Range(1, 3);
                 _enemySounds.PlaySound("Monster_death_" + rand);
 
-                // Yields 0..99 compared with <=. A chance of 0 still drops 1 time in 100, and 99
-                // or more always drops.
-                if (Random.Range(0, 100) <= _chanceDropItem)
+                // Yields 0..99 compared with <, so a chance of 0 never drops and 100 always drops.
+                if (Random.Range(0, 100) < _chanceDropItem)
                 {
                     var item = PrefabPoolingSystem.Spawn(_itemPrefab, transform.position + Vector3.up,
                         _itemPrefab.transform.rotation);

@@ -88,6 +88,9 @@ namespace Enemy
             if (!audioSource)
             {
                 AudioSource newAS = gameObject.AddComponent<AudioSource>();
+                newAS.maxDistance = 21;
+                newAS.spatialBlend = 1;
+                newAS.rolloffMode = AudioRolloffMode.Linear;
                 _audioSources.Add(newAS);
                 return;
             }

@@ -182,6 +182,9 @@ namespace Enemy
             {
                 int amount = _waveContent[i].EnemyAmount;
                 int type = (int) _waveContent[i].PrefabEnemy;
+                // An entry with nothing to spawn would never be used up.
+                if (amount <= 0)
+                    continue;
 
                 _amountEnemy.Add(amount);
                 _typesEnemys.Add(type);

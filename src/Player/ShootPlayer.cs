@@ -51,6 +51,7 @@ namespace Player
         private float _aimTimer;
         private const float AIM_CHANGE_TIME = 0.3f;
         private bool _isDead;
+        private Coroutine _powerCoroutine;
         
         private float ShootRate
         {
@@ -150,7 +151,11 @@ namespace Player
         {
             _currentPowerTime = _powerTime;
             _isPowerOn = true;
-            StartCoroutine(PowerDamege());
+            if (_powerCoroutine != null)
+            {
+                StopCoroutine(_powerCoroutine);
+            }
+            _powerCoroutine = StartCoroutine(PowerDamege());
         }
 
         IEnumerator PowerDamege()
@@ -226,6 +231,11 @@ namespace Player
             }
             else
             {
+                _currentEnemyHpTimer -= Time.deltaTime;
+                if (_currentEnemyHpTimer <= 0)
+                {
+                    _uiManager.SetVisibleEnemyHp(false);
+                }
                 if (_typePers == TypePers.FPS)
                 {
                     if (_animator.GetBool("IsShooting"))

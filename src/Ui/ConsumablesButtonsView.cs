@@ -71,7 +71,7 @@ namespace Ui
                 {
                     _currentKdTimer = 0;
                     _isKd = false;
-                    SetInterectable(true);
+                    SetInterectable(_itemAmount > 0);
                 }
 
                 _kdImage.fillAmount = _currentKdTimer / _kdTimer;

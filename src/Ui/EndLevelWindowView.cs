@@ -128,7 +128,7 @@ namespace Ui
 
             _rewards[0].SetActive(true);
 
-            if (Random.Range(0, 100) <= currentLevel.ChanceDrop)
+            if (Random.Range(0, 100) < currentLevel.ChanceDrop)
             {
                 for (int i = 0; i < drop.Length; i++)
                 {

@@ -56,15 +56,17 @@ namespace Ui
         {
             var numCurrentLevel = Global.CurrentLevel;
             var currentLevel = _levelsStates.FirstOrDefault(s => s.NumLevel == numCurrentLevel);
+            // A replay with fewer stars keeps the best result.
             if (stars == 2)
             {
-                currentLevel.State = 20;
+                if (currentLevel.State != 30)
+                    currentLevel.State = 20;
             }
             else if (stars == 3)
             {
                 currentLevel.State = 30;
             }
-            else
+            else if (currentLevel.State != 20 && currentLevel.State != 30)
             {
                 currentLevel.State = 0;
             }

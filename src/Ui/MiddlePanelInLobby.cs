@@ -106,7 +106,7 @@ namespace Ui {
 
             _aidKitCount.text = Global.AidKitAmount.ToString();
             _aidKitPrice.text = _player.HpPrice.ToString();
-            _aidKitInfo.text = "Heal +" + (float)_player.HpCount / _player.Health * 100 + "%";
+            _aidKitInfo.text = "Heal +" + Mathf.RoundToInt((float)_player.HpCount / _player.Health * 100) + "%";
         }
     }
 }

@@ -23,6 +23,9 @@ namespace Ui {
         }
 
         private void OnContinueClick() {
+            if (_isUnCheck) {
+                return;
+            }
             gameObject.SetActive(false);
         }
 

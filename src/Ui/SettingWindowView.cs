@@ -68,8 +68,8 @@ namespace Ui {
             
             if (!PlayerPrefs.HasKey("FirstStart")) {
                 Global.IsFpsCamera = "True";
-                _firstPersonCameraToggle.isOn = false;
-                _thirdPersonCameraToggle.isOn = true;
+                _firstPersonCameraToggle.isOn = true;
+                _thirdPersonCameraToggle.isOn = false;
                 _soundImage.sprite = _toggleSprite[1]; // true by default
                 _musicImage.sprite = _toggleSprite[1]; // true by default
                 PlayerPrefs.SetInt("SoundState", 1);
@@ -86,14 +86,18 @@ namespace Ui {
                     _thirdPersonCameraToggle.isOn = true;
                 }
             }
-            
+
+            _firstPersonCameraToggle.onValueChanged.AddListener(OnFPCameraClick);
+            _thirdPersonCameraToggle.onValueChanged.AddListener(OnTPCameraClick);
         }
 
         private void OnEnable() {
-            if(SceneManager.GetActiveScene().buildIndex > 0) {
-                _menuButton.gameObject.SetActive(true);
-            } else {
-                _menuButton.gameObject.SetActive(false);
+            if (_menuButton) {
+                if(SceneManager.GetActiveScene().buildIndex > 0) {
+                    _menuButton.gameObject.SetActive(true);
+                } else {
+                    _menuButton.gameObject.SetActive(false);
+                }
             }
 
             _currentSensValue = Global.CameraSens;
@@ -131,7 +135,12 @@ namespace Ui {
         }
 
         private void SensEnter(string sens) {
-            float value = float.Parse(sens);
+            float value;
+            if (!float.TryParse(sens, out value)) {
+                // Not a number: the field shows the current value again.
+                SetSencitivity(_slider.value);
+                return;
+            }
             _slider.value = value;
             Global.CameraSens = value;
         }

@@ -75,6 +75,7 @@ namespace Ui
         {
             // Snaps to full opacity, then fades out over 0.5 s, so each new hit restarts the
             // flash.
+            LeanTween.cancel(indicators[direction].gameObject);
             indicators[direction].color = _normal;
             LeanTween.color(indicators[direction].rectTransform, _fade, 0.5f);
         }

@@ -82,7 +82,34 @@ public class LevelTests
         Assert.Contains("HUD/Monsters/Count: \"2\"", screen);
         Assert.DoesNotContain("HUD/EnemyHealth", screen);
         Assert.True(Has("Gold(Clone)"));
+
+        // Damage texts near the camera are shrunk to 60%, each time they are used again too.
+        game.Do("look Evacuation1", "wait 10");
+        game.Fight(4);
+        var texts = PrefabPoolingSystem.GetAllPrespownGO().Where(go => go.GetComponent<DamageTextEffect>() != null).ToList();
+        Assert.Contains(texts, t => System.Math.Abs(t.transform.localScale.x - 0.6f) < 0.001f);
+        Assert.All(texts, t => Assert.True(t.transform.localScale.x > 0.599f));
         Assert.DoesNotContain("Exception", game.Log);
+    }
+
+    [Fact]
+    public void AWaveEntryOfNoMonstersLetsThePortalsClose()
+    {
+        var entries = Scenes.GameData.Waves.Get("Wave1_1").ContentWaves;
+        entries.Add(new WaveContent {PrefabEnemy = TypeEnemy.Shooter, EnemyAmount = 0});
+        try
+        {
+            var game = new Game();
+            game.EnterLevel();
+            game.Do("walk Trigger1", "look Evacuation1", "wait 12");
+            Assert.Equal(3, Object.FindObjectsOfType<EnemyHealth>().Length);
+            Assert.Empty(Object.FindObjectsOfType<PortalView>());
+            Assert.DoesNotContain("Exception", game.Log);
+        }
+        finally
+        {
+            entries.RemoveAt(entries.Count - 1);
+        }
     }
 
     [Fact]
@@ -116,6 +143,8 @@ public class LevelTests
         var game = new Game(true, ("LevelState_1", 30), ("LevelState_2", 1));
         game.EnterLevel();
         Assert.Equal("Level2", GameManager.Instance.Level.NameLevel);
+        // The map turns with the player's start heading, 90 degrees here: its top points to -x.
+        Assert.Equal(-1f, Object.FindObjectOfType<MiniMapView>().transform.TransformDirection(Vector3.up).x, 3);
         game.Do("walk Trigger1", "look Evacuation1");
         var player = GameObject.FindGameObjectWithTag("Player").transform.position;
         game.WaitFor(() => Object.FindObjectOfType<FlyingCharacterController>() != null, 12);
@@ -144,9 +173,17 @@ public class LevelTests
 
         game.Do("walk Trigger1");
         game.Fight(30, until: () => Has("Gold(Clone)"));
+        var gold = Object.FindObjectsOfType<ItemView>().Single(i => i.name == "Gold(Clone)").gameObject;
         screen = game.Do("walk Gold(Clone)", "wait 0.1", "show");
         Assert.DoesNotContain("HUD/Gold/Amount: \"0\"", screen);
         Assert.True(Global.GoldAmount > 100);
+
+        // The next kill's gold is the same object again, and it stays its own 15 seconds.
+        game.Do("look Evacuation1", "wait 2");
+        game.Fight(30, until: () => gold.activeSelf);
+        game.Do("look Evacuation1", "wait 0.5");
+        game.Fight(13.5f, until: () => !gold.activeSelf);
+        Assert.True(gold.activeSelf);
 
         game.Fight(60, until: () => Has("Power(Clone)"));
         screen = game.Do("walk Power(Clone)", "wait 0.1", "show");
@@ -180,7 +217,8 @@ public class LevelTests
         game.Fight(10.5f);
         Assert.False(Has("AidKitEffect"));
         screen = game.Do("show");
-        Assert.DoesNotContain("HUD/AidKit: can't be clicked", screen);
+        Assert.Contains("HUD/AidKit: can't be clicked", screen);
+        Assert.DoesNotContain("HUD/AidKit/Cooldown", screen);
         before = int.Parse(game.Show("HUD/Health/Text").Split('"')[1].TrimEnd('%'));
         Assert.Contains($"HUD/Health/Text: \"{before}%\"", game.Do("click HUD/AidKit", "show"));
         Assert.DoesNotContain("Exception", game.Log);
@@ -253,9 +291,13 @@ public class LevelTests
         Assert.Equal((6f, 3f), (look.XSensitivity, look.YSensitivity));
         Assert.DoesNotContain("paused", game.Do("click SettingsWindow/Close", "show"));
 
-        game.Do("click HUD/Settings", "click SettingsWindow/Menu", "wait 0.5");
+        game.Do("click HUD/Settings", "click ThirdPerson", "slide Sensitivity 4", "click SettingsWindow/Menu", "wait 0.5");
+        Assert.Equal("False", Global.IsFpsCamera);
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.Contains("playing: Lobby (loop)", game.Do("show"));
+
+        game.Do("click BottomPanel/Play", "wait 1", "click LevelWindow/Play", "wait 1");
+        Assert.Contains("HUD/Headshots/Count: \"0/2\"", game.Do("show"));
         Assert.DoesNotContain("Exception", game.Log);
     }
 
@@ -269,6 +311,9 @@ public class LevelTests
 
         Global.CurrentLevel = 3;
         LevelController.Instance.SetCurrentLevelDone(3);
+        Assert.Equal(30, LevelController.Instance.LevelsStates[2].State);
+        LevelController.Instance.SetCurrentLevelDone(2);
+        LevelController.Instance.SetCurrentLevelDone();
         Assert.Equal(30, LevelController.Instance.LevelsStates[2].State);
         Assert.DoesNotContain("Exception", game.Log);
     }

@@ -131,6 +131,8 @@ public class LobbyTests
         Assert.Contains("SettingsWindow/Sound: [Toggle On]", screen);
         Assert.Contains("SettingsWindow/SensitivityField/Text: \"2.0\"", screen);
         Assert.DoesNotContain("SettingsWindow/Menu", screen);
+        Assert.Contains("CameraPanel/FirstPerson/Check: [Check]", screen);
+        Assert.DoesNotContain("ThirdPerson/Check", screen);
 
         Assert.Contains("SettingsWindow/Sound: [Toggle Off]", game.Do("click SettingsWindow/Sound", "show"));
         Assert.Equal(0, PlayerPrefs.GetInt("SoundState"));
@@ -144,6 +146,11 @@ public class LobbyTests
         game.Do("type SensitivityField 3.5");
         Assert.Equal(3.5f, Object.FindObjectOfType<Slider>().value);
         Assert.Equal(3.5f, Global.CameraSens);
+
+        screen = game.Do("click ThirdPerson", "show");
+        Assert.Equal("False", Global.IsFpsCamera);
+        Assert.Contains("CameraPanel/ThirdPerson/Check: [Check]", screen);
+        Assert.DoesNotContain("FirstPerson/Check", screen);
 
         Assert.DoesNotContain("SettingsWindow", game.Do("click SettingsWindow/Close", "show"));
         Assert.DoesNotContain("Exception", game.Log);

@@ -34,13 +34,13 @@ public class DamageTextEffect : MonoBehaviour
             transform.localScale *= 0.6f;
         }
         
-        var scaleTextDamage = UnityEngine.Random.Range(0.5f, 1);
-        var positionTextDamage = UnityEngine.Random.Range(-0.5f, 0.5f);
+        var riseTextDamage = UnityEngine.Random.Range(0.5f, 1);
+        var shiftTextDamage = UnityEngine.Random.Range(-0.5f, 0.5f);
 
         // Text floats up by 0.5 to 1 unit and sideways by up to 0.5 on x over one second, then
         // despawns.
-        var newTargetPosition = new Vector3(transform.position.x + positionTextDamage,
-            transform.position.y + scaleTextDamage, transform.position.z);
+        var newTargetPosition = new Vector3(transform.position.x + shiftTextDamage,
+            transform.position.y + riseTextDamage, transform.position.z);
         
         LeanTween.move(gameObject, newTargetPosition,1)
             .setEase(LeanTweenType.easeOutQuad)

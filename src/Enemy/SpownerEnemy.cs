@@ -218,9 +218,9 @@ namespace Enemy
             var health = boss.GetComponent<EnemyHealth>();
             health.SetScale(min, max);
 
-            var aIControl = boss.GetComponent<AICharacterControl>();
-            if (aIControl)
-                aIControl.ConnectAgent(_currentSpownPoints[ind], _playerTarget, health.Speed);
+            var aiCharacterControl = boss.GetComponent<AICharacterControl>();
+            if (aiCharacterControl)
+                aiCharacterControl.ConnectAgent(_currentSpownPoints[ind], _playerTarget, health.Speed);
         }
     }
 }

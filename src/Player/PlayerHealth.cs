@@ -22,7 +22,7 @@ namespace Player
         private UiManager _uiManager;
 
         private int _healthPercent;
-        private float _haelthThreshold;
+        private float _healthThreshold;
         private float _criticalLevel;
 
         private bool _isDead;
@@ -47,13 +47,13 @@ namespace Player
 
             _healthPercent = GameManager.Instance.Level.MinHealthForStar;
             // Star threshold: 200 health at 50 percent gives 100.
-            _haelthThreshold = (Health / 100f) * _healthPercent;
+            _healthThreshold = (Health / 100f) * _healthPercent;
             // The low-health overlay triggers at 20 percent of max, so 150 health gives 30.
             _criticalLevel = (Health / 100f) * 20;
             _uiManager.UpdateHealthInfo(_healthPercent, true);
         }
 
-        public void TakeHealth(int value, Transform enemytTransform)
+        public void TakeHealth(int value, Transform enemyTransform)
         {
             var pitchRandom = Random.Range(0.75f , 1.1f);
             SoundManager.Instance.PlaySound("GettingHit",pitchRandom);
@@ -73,7 +73,7 @@ namespace Player
 
             // Dropping below the threshold flags GameManager and turns the star off. GiveHealth
             // does not turn it back on.
-            if (_curentHealth < (int)_haelthThreshold)
+            if (_curentHealth < (int)_healthThreshold)
             {
                 GameManager.Instance.HealthLessThenHalf= true;
                 _uiManager.UpdateHealthInfo(_healthPercent, false);
@@ -87,9 +87,9 @@ namespace Player
             // The angle between the player's right and the attacker's forward picks the indicator:
             // 15–75° gives 1, 75–140° gives 0, 140–175° gives 2. Other angles show nothing, and so
             // does an attacker whose forward is more than 120° from the player's.
-            var angle = Vector3.Angle(transform.right, enemytTransform.forward);
+            var angle = Vector3.Angle(transform.right, enemyTransform.forward);
 
-            if (Vector3.Angle(transform.forward, enemytTransform.forward) <= 120f)
+            if (Vector3.Angle(transform.forward, enemyTransform.forward) <= 120f)
             {
                 if (angle <= 175f && angle >= 140f)
                     _uiManager.SetAttackIndicator(2);

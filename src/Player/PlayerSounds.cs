@@ -11,8 +11,8 @@ namespace Player
         {
             if(!_canStep)
                 return;
-            float prichka = Random.Range(0.9f, 1.15f);
-            SoundManager.Instance.PlaySound("LeftStep", prichka);
+            float pitch = Random.Range(0.9f, 1.15f);
+            SoundManager.Instance.PlaySound("LeftStep", pitch);
             _stepTimer = 0f;
         }
         
@@ -20,8 +20,8 @@ namespace Player
         {
             if(!_canStep)
                 return;
-            float prichka = Random.Range(0.9f, 1.15f);
-            SoundManager.Instance.PlaySound("RightStep", prichka);
+            float pitch = Random.Range(0.9f, 1.15f);
+            SoundManager.Instance.PlaySound("RightStep", pitch);
             _stepTimer = 0f;
         }
 

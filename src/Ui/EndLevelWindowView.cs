@@ -134,9 +134,9 @@ namespace Ui
                 {
                     _rewards[i + 1].SetActive(true);
                     _rewards[i + 1].GetComponent<Image>().sprite = _spriteAtlas.GetSprite(currentLevel.Drop[i]);
-                    var minOrMaxCount = int.Parse(currentLevel.CountDrop[i].Split('-')[0]);
-                    var maxOrMinCount = int.Parse(currentLevel.CountDrop[i].Split('-')[1]);
-                    var count = Random.Range(minOrMaxCount, maxOrMinCount + 1);
+                    var minCount = int.Parse(currentLevel.CountDrop[i].Split('-')[0]);
+                    var maxCount = int.Parse(currentLevel.CountDrop[i].Split('-')[1]);
+                    var count = Random.Range(minCount, maxCount + 1);
                     _rewardsText[i + 1].text = count.ToString();
                     if (currentLevel.Drop[i] == "Health")
                     {
@@ -214,8 +214,8 @@ namespace Ui
                     break;
             }
 
-            StringBuilder _str = new StringBuilder();
-            _str.Clear();
+            StringBuilder str = new StringBuilder();
+            str.Clear();
 
             var playerHealth = PlayerHealthController.Instance.PlayerHealth;
             var currentHealth = playerHealth.Health;

@@ -34,7 +34,7 @@ namespace Ui
         private float _scrollMin;
         private float _scrollMax;
 
-        private const float RotationAngel = -45f;
+        private const float RotationAngle = -45f;
 
         public Button _levelButton;
 

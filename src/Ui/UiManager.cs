@@ -48,7 +48,7 @@ namespace Ui
         private void Start()
         {
             // All indicators start invisible, so only a hit or low health shows them.
-            foreach (Image t in indicators) t.color = _fade;
+            foreach (Image indicator in indicators) indicator.color = _fade;
             _popupMonstersAmount.SetActive(false);
             // Cached here, so ShowEndLevelWindow depends on Start having run first.
             _endLevelWindowView = _endLevelWindow.GetComponent<EndLevelWindowView>();

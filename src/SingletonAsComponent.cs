@@ -14,7 +14,7 @@ public class SingletonAsComponent<T> : MonoBehaviour where T : SingletonAsCompon
         {
             // Unity's bool conversion also treats a destroyed object as missing, so a stale
             // reference triggers a new lookup.
-            if (!(bool)Instance)
+            if (!Instance)
             {
                 T[] objects = FindObjectsOfType(typeof(T)) as T[];
                 

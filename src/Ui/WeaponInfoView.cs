@@ -54,7 +54,7 @@ namespace Ui
             {
                 _weaponName = value;
                 // Underscores become spaces for display, so "Heavy_Rifle" reads "Heavy Rifle".
-                _weaponNameText.text = _weaponName.Replace("_", " ");;
+                _weaponNameText.text = _weaponName.Replace("_", " ");
             }
         }
 

@@ -24,14 +24,12 @@ public class MiniMapView : MonoBehaviour
         _playerPrefab = playerTags.FirstOrDefault(x => x.PlayerTag == PlayerTag.PlayerPrefab).gameObject;
 
         // Pitch 90 points the camera straight down.
-        Vector3 playerRotation = new Vector3( 90f,180 + Mathf.Abs(_playerPrefab.transform.eulerAngles.y),0f );
-        transform.rotation = Quaternion.Euler(playerRotation);
+        transform.rotation = Quaternion.Euler(90f, 180 + Mathf.Abs(_playerPrefab.transform.eulerAngles.y), 0f);
         
     }
 
     private void Update()
     {
-        var playerPosition = new Vector3(_target.position.x, transform.position.y, _target.position.z);
-        transform.position = playerPosition;
+        transform.position = new Vector3(_target.position.x, transform.position.y, _target.position.z);
     }
 }

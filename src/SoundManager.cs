@@ -54,8 +54,7 @@ public class SoundManager : SingletonAsComponent<SoundManager>
         // Pre-creates sources. PlaySound reuses any source that is idle and not looping.
         for (int i = 0; i < _amountAudioSources; i++)
         {
-            var audioSource = gameObject.AddComponent<AudioSource>();
-            _audioSources.Add(audioSource);
+            _audioSources.Add(gameObject.AddComponent<AudioSource>());
         }
     }
 
@@ -108,8 +107,7 @@ public class SoundManager : SingletonAsComponent<SoundManager>
         // played.
         if (!audioSource)
         {
-            var newAudioSource = gameObject.AddComponent<AudioSource>();
-            _audioSources.Add(newAudioSource);
+            _audioSources.Add(gameObject.AddComponent<AudioSource>());
             Debug.LogError("---AudioSources недостаточно! Добавь еще!!!");
         }
         else

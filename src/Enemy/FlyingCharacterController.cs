@@ -41,8 +41,7 @@ namespace Enemy
             _rigidbody.isKinematic = true;
 
             float jumpOffset = Random.Range(7f, 10f);
-            var pos = new Vector3(transform.position.x, transform.position.y + jumpOffset, transform.position.z);
-            transform.position = pos;
+            transform.position = new Vector3(transform.position.x, transform.position.y + jumpOffset, transform.position.z);
 
             _target = GameObject.FindGameObjectWithTag("Player").transform;
 

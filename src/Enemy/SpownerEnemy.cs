@@ -207,16 +207,13 @@ namespace Enemy
         /// </summary>
         public void StartSpown(int bossType, Wave wave)
         {
-            float min = wave.MinScale;
-            float max = wave.MaxScale;
-
             int ind = Random.Range(0, _spownPointsCount);
 
             GameObject boss = PrefabPoolingSystem.Spawn(_enemyPrefabs[bossType], _currentSpownPoints[ind].position,
                 Quaternion.identity);
 
             var health = boss.GetComponent<EnemyHealth>();
-            health.SetScale(min, max);
+            health.SetScale(wave.MinScale, wave.MaxScale);
 
             var aiCharacterControl = boss.GetComponent<AICharacterControl>();
             if (aiCharacterControl)

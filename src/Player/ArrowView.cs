@@ -27,11 +27,10 @@ namespace Player
         {
             if (_target)
             {
-                var newRot = Quaternion.LookRotation(
+                transform.rotation = Quaternion.LookRotation(
                     new Vector3(_target.position.x, transform.position.y, _target.position.z) -
                     transform.position,
                     Vector3.up);
-                transform.rotation = newRot;
             }
         }
     }

@@ -29,9 +29,8 @@ namespace Ui
             var levelCount = _levelsDatabase.GetAll().Count;
             for (int i = 0; i < levelCount; i++)
             {
-                var numberLevel = i + 1;
                 var levelState = new LevelState();
-                levelState.NumLevel = numberLevel;
+                levelState.NumLevel = i + 1;
                 if (i == 0 || i == 10)
                 {
                     if (!PlayerPrefs.HasKey("LevelState_" + levelState.NumLevel))

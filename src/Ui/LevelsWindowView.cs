@@ -66,8 +66,7 @@ namespace Ui {
             float scrollContentWidth = _levelButton.GetComponent<RectTransform>().sizeDelta.x * numberLevels +
                                          _horizontalLayoutGroup.spacing * (numberLevels - 1);
                                          
-            Vector2 sizeContent = new Vector2(scrollContentWidth, _scrollContent.sizeDelta.y);
-            _scrollContent.sizeDelta = sizeContent;
+            _scrollContent.sizeDelta = new Vector2(scrollContentWidth, _scrollContent.sizeDelta.y);
 
             _clampScrollMax = PositionButtonForCurrentLevel(1).x + 10f;
             _clampScrollMin = PositionButtonForCurrentLevel(numberLevels).x - 10f;
@@ -87,8 +86,7 @@ namespace Ui {
                     levelButton.interactable = false;
                 }
 
-                Vector2 levelPosition = PositionButtonForCurrentLevel(numCurrentLevel);
-                _levelPositions.Add(levelPosition);
+                _levelPositions.Add(PositionButtonForCurrentLevel(numCurrentLevel));
                 _framesOnLevelButton[i] = levelInfoView.FrameSelectedImage;
             }
 
@@ -122,15 +120,12 @@ namespace Ui {
 
         private void ScrollToCurrentLevel() {
             _numCurrentLevel = Global.CurrentLevel;
-            Vector2 levelPosition = PositionButtonForCurrentLevel(_numCurrentLevel);
-            _scrollContent.anchoredPosition = levelPosition;
+            _scrollContent.anchoredPosition = PositionButtonForCurrentLevel(_numCurrentLevel);
         }
 
         public void OnScrolling() {
-            Vector2 clampPosition = new Vector2(Mathf.Clamp(_scrollContent.anchoredPosition.x, _clampScrollMin, _clampScrollMax),
+            _scrollContent.anchoredPosition = new Vector2(Mathf.Clamp(_scrollContent.anchoredPosition.x, _clampScrollMin, _clampScrollMax),
                                                     _scrollContent.anchoredPosition.y);
-
-            _scrollContent.anchoredPosition = clampPosition;
         }
 
         public void StopScrolling() {

@@ -54,9 +54,8 @@ namespace Ui {
             
             if(_player.PowerPrice <= Global.GoldAmount) {
                 _purchaseWindow.SetActive(true);
-                Action onClick = BuyPower;
                 string description = "DMG - X" + _player.PowerCount;
-                _purchaseWindowView.SetInfoPuchase(onClick, "Power", description, _player.PowerPrice);
+                _purchaseWindowView.SetInfoPuchase(BuyPower, "Power", description, _player.PowerPrice);
                 SoundManager.Instance.PlaySound("Button", 1f);
             } else {
                 SoundManager.Instance.PlaySound("NoMoney", 1f);
@@ -67,10 +66,9 @@ namespace Ui {
            
             if (_player.HpPrice <= Global.GoldAmount) {
                 _purchaseWindow.SetActive(true);
-                Action onClick = BuyAidKit;
                 int percent = Mathf.RoundToInt((float)_player.HpCount / _player.Health * 100f);
                 string description = "HP + " + percent + "%";
-                _purchaseWindowView.SetInfoPuchase(onClick, "Health", description, _player.HpPrice);
+                _purchaseWindowView.SetInfoPuchase(BuyAidKit, "Health", description, _player.HpPrice);
                 SoundManager.Instance.PlaySound("Button", 1f);
             } else {
                 SoundManager.Instance.PlaySound("NoMoney", 1f);

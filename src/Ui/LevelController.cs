@@ -35,16 +35,16 @@ namespace Ui
                 {
                     if (!PlayerPrefs.HasKey("LevelState_" + levelState.NumLevel))
                     {
-                        levelState.State = 1;
+                        levelState.State = (int) StateLevel.PassedButUncompleted;
                     }
                     else
                     {
-                        levelState.State = PlayerPrefs.GetInt("LevelState_" + levelState.NumLevel, 2);
+                        levelState.State = PlayerPrefs.GetInt("LevelState_" + levelState.NumLevel, (int) StateLevel.PassLevel);
                     }
                 }
                 else
                 {
-                    levelState.State = PlayerPrefs.GetInt("LevelState_" + levelState.NumLevel, 2);
+                    levelState.State = PlayerPrefs.GetInt("LevelState_" + levelState.NumLevel, (int) StateLevel.PassLevel);
                 }
 
                 _levelsStates.Add(levelState);
@@ -74,16 +74,16 @@ namespace Ui
             if (numNextLevel <= _levelsStates.Count)
             {
                 var nextLevel = _levelsStates.FirstOrDefault(s => s.NumLevel == numNextLevel);
-                if (nextLevel.State == 2)
+                if (nextLevel.State == (int) StateLevel.PassLevel)
                 {
-                    nextLevel.State = 1;
+                    nextLevel.State = (int) StateLevel.PassedButUncompleted;
                 }
             }
         }
 
         public int GetOpenedLevel()
         {
-            return LevelsStates.FirstOrDefault(n => n.State == 1).NumLevel;
+            return LevelsStates.FirstOrDefault(n => n.State == (int) StateLevel.PassedButUncompleted).NumLevel;
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Ui
                     _lockText.color = _textColors[1];
                     _backState.sprite = starsAtlas.GetSprite("Back Complete");
                     break;
-                case 1:
+                case (int) StateLevel.PassedButUncompleted:
                     for (int i = 0; i < _starsImages.Length; i++)
                     {
                         _starsImages[i].sprite = starsAtlas.GetSprite("star off");

@@ -8,7 +8,7 @@ namespace Ui
 
         public int State
         {
-            get { return PlayerPrefs.GetInt("LevelState_" + NumLevel, 2); }
+            get { return PlayerPrefs.GetInt("LevelState_" + NumLevel, (int) StateLevel.PassLevel); }
             set { PlayerPrefs.SetInt("LevelState_" + NumLevel, value); }
         }
     }

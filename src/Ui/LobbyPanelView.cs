@@ -23,7 +23,6 @@ namespace Ui {
 
         [SerializeField]
         private Button _playButton;
-        private Image _playButonImage;
 
         [SerializeField]
         private Image _bottomPanelImage;
@@ -73,7 +72,6 @@ namespace Ui {
             _weaponButton.onClick.AddListener(OnWeaponClick);
             _weaponText.text = "Weapon";
             _playerGameObject.SetActive(false);
-            _playButonImage = _playButton.GetComponent<Image>();
 
             if (!PlayerPrefs.HasKey("StartFirstTime1")) {
                 PlayerPrefs.SetString("StartFirstTime1", "TRUE");
@@ -177,10 +175,10 @@ namespace Ui {
         public void SetPlayButtonActive(bool active) {
             if(active) {
                 _playButton.interactable = true;
-                _playButonImage.color = Color.white;
+                _playButtonImage.color = Color.white;
             } else {
                 _playButton.interactable = false;
-                _playButonImage.color = Color.gray;
+                _playButtonImage.color = Color.gray;
             }
         }
     }

@@ -49,7 +49,7 @@ namespace DefaultNamespace
             private set => _level = value;
         }
 
-        public bool HealthLessThenHalf { get; set; }
+        public bool HealthLessThanNeeded { get; set; }
 
         public bool HeadshotLessThanNeeded => _headshotCurrent < _headshotNeed;
         

@@ -75,7 +75,7 @@ namespace Player
             // does not turn it back on.
             if (_curentHealth < (int)_healthThreshold)
             {
-                GameManager.Instance.HealthLessThenHalf= true;
+                GameManager.Instance.HealthLessThanNeeded= true;
                 _uiManager.UpdateHealthInfo(_healthPercent, false);
             }
 

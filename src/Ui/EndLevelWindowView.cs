@@ -96,19 +96,19 @@ namespace Ui
             {
                 SoundManager.Instance.PlaySound("WinLevel");
 
-                if (!GameManager.Instance.HeadshotLessThanNeeded && !GameManager.Instance.HealthLessThenHalf)
+                if (!GameManager.Instance.HeadshotLessThanNeeded && !GameManager.Instance.HealthLessThanNeeded)
                 {
                     LevelController.Instance.SetCurrentLevelDone(3);
                     SetWinWindow(3);
                 }
 
-                if (GameManager.Instance.HeadshotLessThanNeeded ^ GameManager.Instance.HealthLessThenHalf)
+                if (GameManager.Instance.HeadshotLessThanNeeded ^ GameManager.Instance.HealthLessThanNeeded)
                 {
                     LevelController.Instance.SetCurrentLevelDone(2);
                     SetWinWindow(2);
                 }
 
-                if (GameManager.Instance.HeadshotLessThanNeeded && GameManager.Instance.HealthLessThenHalf)
+                if (GameManager.Instance.HeadshotLessThanNeeded && GameManager.Instance.HealthLessThanNeeded)
                 {
                     LevelController.Instance.SetCurrentLevelDone();
                     SetWinWindow();
@@ -178,7 +178,7 @@ namespace Ui
                         Global.GoldAmount += currentLevel.GoldStar[0] + currentLevel.GoldStar[1];
                     }
 
-                    if (GameManager.Instance.HealthLessThenHalf)
+                    if (GameManager.Instance.HealthLessThanNeeded)
                     {
                         _rewardsText[0].text =
                             (_goldInLevel + currentLevel.GoldStar[0] + currentLevel.GoldStar[2]).ToString();
